@@ -20,8 +20,8 @@ namespace Resource.EmailServices
             
             var smtp = new SmtpClient
             {
-                Host = "smtp.office365.com",
-                Port = 587,
+                Host = ConfigurationSettings.AppSettings["MAILHOST"] ?? "smtp.office365.com",
+                Port = int.Parse(ConfigurationSettings.AppSettings["MAILPORT"] ?? "587"),
                 UseDefaultCredentials = false,
                 Credentials = new System.Net.NetworkCredential(host, senha),
                 EnableSsl = true
@@ -32,16 +32,14 @@ namespace Resource.EmailServices
 
             var emails = dados.EmailDestinatario.Split(';');
 
-            MailAddress to = null;
+            var message = new MailMessage { From = @from };
             foreach (var email in emails)
             {
                 if (!string.IsNullOrWhiteSpace(email))
                 {
-                    to = new MailAddress(email, "");
+                    message.To.Add(new MailAddress(email, ""));
                 }
             }
-
-            var message = new MailMessage(@from, to);
 
             if (!string.IsNullOrWhiteSpace(dados.Cco))
             {
