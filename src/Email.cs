@@ -15,19 +15,19 @@ namespace Resource.EmailServices
             var fromAddress = "no_reply@mailer.example";
             var senha = ConfigurationSettings.AppSettings["MAILPASSWORD"];
 
-            var host = ConfigurationSettings.AppSettings["MAILREMETENTE"];
-            host = (string.IsNullOrWhiteSpace(host)) ? fromAddress : host;
+            var remetente = ConfigurationSettings.AppSettings["MAILREMETENTE"];
+            remetente = (string.IsNullOrWhiteSpace(remetente)) ? fromAddress : remetente;
             
             var smtp = new SmtpClient
             {
                 Host = ConfigurationSettings.AppSettings["MAILHOST"] ?? "smtp.office365.com",
                 Port = int.Parse(ConfigurationSettings.AppSettings["MAILPORT"] ?? "587"),
                 UseDefaultCredentials = false,
-                Credentials = new System.Net.NetworkCredential(host, senha),
+                Credentials = new System.Net.NetworkCredential(remetente, senha),
                 EnableSsl = true
             };
 
-            var from = new MailAddress(host, "");
+            var from = new MailAddress(remetente, "");
 
 
             var emails = dados.EmailDestinatario.Split(';');
