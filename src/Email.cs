@@ -32,7 +32,7 @@ namespace Resource.EmailServices
 
             var emails = dados.EmailDestinatario.Split(';');
 
-            var message = new MailMessage { From = @from };
+            var message = new MailMessage { From = from };
             foreach (var email in emails)
             {
                 if (!string.IsNullOrWhiteSpace(email))
